@@ -123,7 +123,9 @@ public class Buttons : MonoBehaviour
         AnalyticsService.Report("Periodic_Revival_Took_By_Video");
         // Hides the revival prompt before reviving, so it does not stay over the resumed game.
         ContextMenu.Instance.priodicRevival.SetActive(false);
-        Manage.Instance.DoRevive();
+        // Revives on the reloaded scene, as the revival popup does, so AdServer plays the video first.
+        Manage.isToRevive = true;
+        Navigation.Instance.LoadLevel(Navigation.LEVEL.GAMEPLAY);
     }
 
     public void RemoveTestCurrency()

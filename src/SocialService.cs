@@ -83,7 +83,7 @@ public class SocialService : MonoBehaviour
 	{
 		if(Social.localUser.authenticated)
 		{
-			Social.ReportScore(score, "YOUR_LEADERBOARD_ID", (bool success) => {});
+			Social.ReportScore(score, CONSTANT.LEADERBOARD_ID, (bool success) => {});
 		}
 	}
 	

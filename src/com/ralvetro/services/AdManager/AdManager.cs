@@ -30,6 +30,8 @@ namespace com.ralvetro.services.AdManager
 
         public static bool isInitialized => _isInitialized;
 
+        public static bool isAdRemoved => _isAdRemoved;
+
         public static string GetVersion()
         {
             return "0.0.7";

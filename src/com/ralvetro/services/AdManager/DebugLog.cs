@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace com.ralvetro.services.AdManager
 {
     public class DebugLog
@@ -22,13 +24,13 @@ namespace com.ralvetro.services.AdManager
             // Reading AdManager.debugMode resolves the scene's AdManager, so calling either
             // overload with no AdManager present throws a NullReferenceException.
             if (AdManager.debugMode)
-                {}
+                Debug.Log(adsManager + adsNetworkName + " " + adType + " : " + logMsg);
         }
 
         public static void Print(string logMsg)
         {
             if (AdManager.debugMode)
-                {}
+                Debug.Log(adsManager + logMsg);
         }
     }
 }

@@ -1,0 +1,6 @@
+public enum OFFERS
+{
+    FIRST_TIME,
+    DAILY,
+    WATCH_AD
+}
