@@ -110,7 +110,9 @@ static class Program
         {
             var text = go.GetComponent<Text>();
             var mesh = go.GetComponent<TextMesh>();
-            Console.WriteLine(text != null ? path + ": " + text.text : mesh != null ? path + ": " + mesh.text : path);
+            var shape = go.GetComponent<MeshFilter>();
+            Console.WriteLine((text != null ? path + ": " + text.text : mesh != null ? path + ": " + mesh.text : path)
+                + (shape != null && shape.mesh != null ? " [" + shape.mesh.name + "]" : ""));
         }
     }
 

@@ -47,6 +47,9 @@ public sealed class GameRun : IDisposable
         while ((line = process.StandardOutput.ReadLine()) != null && line != "Unknown command: __sync")
             output.AppendLine(line);
         lock (errors) Assert.True(errors.Length == 0, errors.ToString());
+        // A command the host could not run (a wrong name, a missing object) fails the test too.
+        Assert.DoesNotContain("Error: ", output.ToString());
+        Assert.DoesNotContain("Unknown command", output.ToString());
         return output.ToString();
     }
 
