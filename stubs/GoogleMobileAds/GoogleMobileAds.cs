@@ -3,15 +3,12 @@ using System;
 
 namespace GoogleMobileAds.Api
 {
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Bottom }
 
     public class AdSize
     {
-        public int Width { get; }
-        public int Height { get; }
-        public bool IsSmartBanner { get; }
-        public AdSize(int width, int height) { Width = width; Height = height; }
-        AdSize(bool smart) { IsSmartBanner = smart; }
+        public AdSize(int width, int height) { }
+        AdSize(bool smart) { }
         public static readonly AdSize Banner = new AdSize(320, 50);
         public static readonly AdSize MediumRectangle = new AdSize(300, 250);
         public static readonly AdSize IABBanner = new AdSize(468, 60);
@@ -28,16 +25,9 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     /// <summary>Common load/show state of the three ad kinds.</summary>
     public abstract class AdMobAdBase
@@ -53,7 +43,7 @@ namespace GoogleMobileAds.Api
         {
             loaded = !AdSimulation.LoadFails;
             if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
         }
 
         protected void Opening() => OnAdOpening?.Invoke(this, EventArgs.Empty);
@@ -79,8 +69,6 @@ namespace GoogleMobileAds.Api
             shown = false;
             Console.WriteLine("Ad: AdMob banner hidden");
         }
-
-        public void Destroy() => Hide();
     }
 
     public class InterstitialAd : AdMobAdBase
@@ -96,8 +84,6 @@ namespace GoogleMobileAds.Api
             Opening();
             Closed();
         }
-
-        public void Destroy() => loaded = false;
     }
 
     public class RewardBasedVideoAd : AdMobAdBase
@@ -113,7 +99,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Console.WriteLine("Ad: AdMob reward video shown");
             Opening();
-            if (!AdSimulation.VideoClosedEarly) OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+            if (!AdSimulation.VideoClosedEarly) OnAdRewarded?.Invoke(this, new Reward());
             Closed();
         }
     }

@@ -3,11 +3,11 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         protected readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public AndroidJavaObject(string className) { this.className = className; }
 
         public T Call<T>(string methodName, params object[] args)
         {
@@ -27,8 +27,6 @@ namespace UnityEngine
                 return (T)(object)new AndroidJavaObject("android.app.Activity");
             throw new Exception("java.lang.NoSuchFieldError: " + className + "." + fieldName);
         }
-
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

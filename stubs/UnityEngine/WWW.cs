@@ -5,15 +5,14 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum ThreadPriority { Low, BelowNormal, Normal, High }
+    public enum ThreadPriority { Low, Normal }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         public string url { get; }
         public byte[] bytes { get; }
         public string error { get; }
         public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
-        public bool isDone => true;
         public override bool keepWaiting => false;
 
         public WWW(string url)
@@ -46,7 +45,5 @@ namespace UnityEngine
         }
 
         int BE(int i) => bytes[i] << 24 | bytes[i + 1] << 16 | bytes[i + 2] << 8 | bytes[i + 3];
-
-        public void Dispose() { }
     }
 }

@@ -6,8 +6,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxEditor = 16 }
-
     public static class Application
     {
         // UNITY_PERSISTENT_DATA_PATH, else a folder "PersistentData" beside the program.
@@ -24,7 +22,6 @@ namespace UnityEngine
 
         public static string identifier => "com.example.tabletopper";
         public static string version => "1.0";
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 
         public static void Quit()
@@ -81,13 +78,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(Data.Ints, key, value);
         public static void SetFloat(string key, float value) => Set(Data.Floats, key, value);
         public static void SetString(string key, string value) => Set(Data.Strings, key, value);
-        public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
 
         public static void DeleteAll()
         {
@@ -103,28 +93,20 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message ?? "Null");
-        public static void LogWarning(object message) => Console.WriteLine(message ?? "Null");
         public static void LogError(object message) => Console.WriteLine(message ?? "Null");
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
 
     // AddComponent adds the required types first when the object lacks them.
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
     }
 }

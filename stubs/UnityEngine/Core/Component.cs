@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine's Component, Behaviour, MonoBehaviour (coroutines, Invoke) and yield instructions.
-using System;
 using System.Collections;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -13,16 +11,10 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.tr;
-        public string tag { get => go.tag; set => go.tag = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public bool CompareTag(string tag) => go.CompareTag(tag);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -43,8 +35,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => on && go.running;
     }
 
     public class MonoBehaviour : Behaviour
@@ -62,30 +52,16 @@ namespace UnityEngine
             return World.StartRoutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this) World.StopRoutine(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in World.routines.Where(c => c.owner == this && c.routine == routine).ToArray()) World.StopRoutine(c);
-        }
-
         public void StopAllCoroutines() => World.StopRoutines(this);
 
         // Invokes run on scaled time; only destroying the behaviour or CancelInvoke ends them.
         public void Invoke(string methodName, float time) => World.invokes.Add(new World.Invocation(this, methodName, time, -1));
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             World.invokes.Add(new World.Invocation(this, methodName, time, repeatRate));
-        public void CancelInvoke() => World.invokes.RemoveAll(i => i.target == this);
         public void CancelInvoke(string methodName) => World.invokes.RemoveAll(i => i.target == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => World.invokes.Any(i => i.target == this && i.method == methodName);
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -97,37 +73,16 @@ namespace UnityEngine
     }
 
     // Stateless: the wait starts whenever it is yielded, so one instance may be shared.
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double until = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (until < 0) until = Time.realtime + waitTime;
-                if (Time.realtime + World.Epsilon < until) return true;
-                until = -1;
-                return false;
-            }
-        }
     }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
         public static void Frame(float step = 1f / 60f)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = step;
             Time.ut += step;
             Time.deltaTime = step * Time.timeScale;
             Time.t += Time.deltaTime;
@@ -40,7 +39,7 @@ namespace UnityEngine
                 }
                 mouse = true;
                 Input.mousePosition = e.position;
-                Input.down = Input.held = e.kind == 0;
+                Input.down = e.kind == 0;
                 Input.up = e.kind == 1;
             }
 
@@ -89,11 +88,8 @@ namespace UnityEngine
     {
         internal static double t, ut;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time => (float)t;
-        public static float unscaledTime => (float)ut;
         public static float realtimeSinceStartup => (float)ut;
-        internal static double realtime => ut;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
@@ -101,23 +97,19 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static bool down, up, held;
+        internal static bool down, up;
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static bool GetMouseButton(int button) => button == 0 && held;
         // A queued key is pressed and released within its frame.
         public static bool GetKeyUp(KeyCode key) => keys.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319, Mouse0 = 323,
+        None = 0, Escape = 27,
     }
 
     public static class Screen

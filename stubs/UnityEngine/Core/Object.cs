@@ -17,7 +17,6 @@ namespace UnityEngine
             set { if (this is Component c) c.gameObject.name = value; else objectName = value; }
         }
 
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => id;
@@ -28,7 +27,6 @@ namespace UnityEngine
             return xn || yn ? xn && yn : ReferenceEquals(x, y);
         }
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object o) => o != null;
 
         public static void Destroy(Object obj)
         {
@@ -44,13 +42,8 @@ namespace UnityEngine
             if (!(go is null)) go.transform.root.gameObject.kept = true;
         }
 
-        public static Object Instantiate(Object original) => World.Clone(original, null);
         public static T Instantiate<T>(T original) where T : Object => (T)World.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)World.Clone(original, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Instantiate(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)World.Clone(original, parent, t => { t.position = position; t.rotation = rotation; });
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 

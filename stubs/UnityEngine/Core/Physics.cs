@@ -5,9 +5,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5;
-        public float fieldOfView { get; set; } = 60;
 
         // The first running, enabled camera tagged MainCamera, else the first running, enabled camera.
         public static Camera main
@@ -45,7 +43,6 @@ namespace UnityEngine
     {
         public int value;
         public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int value) => new LayerMask { value = value };
     }
 
     public class Collider : Component
@@ -62,9 +59,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -97,7 +92,7 @@ namespace UnityEngine
                     far = Math.Min(far, Math.Max(t1, t2));
                 }
                 if (near > far || near < 0 || near > maxDistance || (hitInfo.collider != null && near >= hitInfo.distance)) continue;
-                hitInfo = new RaycastHit { collider = box, distance = near, point = origin + d * near };
+                hitInfo = new RaycastHit { collider = box, distance = near };
             }
             return hitInfo.collider != null;
         }
@@ -108,7 +103,7 @@ namespace UnityEngine
         public void MovePosition(Vector3 position) => transform.position = position;
     }
 
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     public class Rigidbody2D : Component
     {
@@ -117,8 +112,8 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
 
         // Inertia 1: an impulse adds torque (radians) to the angular velocity (degrees per second).
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) =>
-            angularVelocity += torque * Mathf.Rad2Deg * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
+        public void AddTorque(float torque, ForceMode2D mode) =>
+            angularVelocity += torque * Mathf.Rad2Deg;
 
         internal void Step(float dt)
         {

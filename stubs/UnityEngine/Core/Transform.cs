@@ -31,11 +31,8 @@ namespace UnityEngine
             set => lr = par is null ? value : Quaternion.Inverse(par.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => par is null ? ls : Vector3.Scale(par.lossyScale, ls);
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -56,7 +53,7 @@ namespace UnityEngine
         public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
         public void Rotate(Vector3 axis, float angle) => lr = lr * Quaternion.AngleAxis(angle, axis);
 
-        public Transform parent { get => par; set => SetParent(value); }
+        public Transform parent { get => par; }
 
         public Transform root
         {
@@ -102,15 +99,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public int GetSiblingIndex() => par is null ? EngineHost.RootObjects().ToList().IndexOf(go) : par.children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            if (par is null) return;
-            par.children.Remove(this);
-            par.children.Insert(Mathf.Clamp(index, 0, par.children.Count), this);
-        }
-
         // AddComponent<RectTransform> on an object with a plain Transform: the new one takes its place.
         internal Transform ReplaceWith(Transform t)
         {
@@ -130,7 +118,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, lp.z); }
         public Vector2 sizeDelta { get; set; }
     }
 }

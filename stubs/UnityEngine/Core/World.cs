@@ -182,7 +182,7 @@ namespace UnityEngine
         }
 
         // Instantiate: a deep copy of the object's hierarchy; references into it point into the copy.
-        internal static Object Clone(Object original, Transform parent, Action<Transform> place = null)
+        internal static Object Clone(Object original, Transform parent)
         {
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
             if (src is null) throw new ArgumentException("The Object you want to instantiate is null or not a GameObject or Component.");
@@ -195,7 +195,6 @@ namespace UnityEngine
                 foreach (KeyValuePair<Object, Object> p in map.ToArray())
                     if (p.Key is Component c && !(c is Transform)) CopyFields(c, (Component)p.Value, map);
                 if (!(parent is null)) copy.tr.SetParent(parent, false);
-                place?.Invoke(copy.tr);
             }
             finally { pending = outer; }
             if (outer != null) outer.AddRange(mine);
