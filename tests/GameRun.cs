@@ -53,7 +53,34 @@ public sealed class GameRun : IDisposable
         return output.ToString();
     }
 
-    /// <summary>The number of the cup the ball is under, from the screen listing.</summary>
+    /// <summary>A first run past the update notice and the tutorial, at the menu.</summary>
+    public static GameRun Ready(params string[] settings)
+    {
+        var g = new GameRun(settings);
+        g.Send("Buttons.CancelUpdateInfo;wait 1;Buttons.Play;wait 11;tap Cup1;wait 3");
+        return g;
+    }
+
+    /// <summary>From a round's start, waits out each shuffle and picks the ball's cup.</summary>
+    public string PlayTo(int picks)
+    {
+        var o = "";
+        for (int i = 0; i < picks; i++)
+        {
+            Send("wait 11");
+            o += Send("tap " + BallCup());
+        }
+        return o;
+    }
+
+    /// <summary>Waits out the shuffle and picks a cup without the ball.</summary>
+    public string Lose()
+    {
+        Send("wait 11");
+        return Send("tap " + (BallCup() == "Cup1" ? "Cup2" : "Cup1") + ";wait 3");
+    }
+
+    /// <summary>The cup the ball is under, from the screen listing.</summary>
     public string BallCup()
     {
         foreach (var line in Send("show").Split('\n'))

@@ -6,32 +6,6 @@ using Xunit;
 /// <summary>Gameplay jobs through the host (start, rounds, tutorial, pause, revival, auto-play, Escape, loading) and their rules.</summary>
 public class GameplayTests
 {
-    /// <summary>A run past the update notice and the tutorial, at the menu.</summary>
-    static GameRun Ready(params string[] settings)
-    {
-        var g = new GameRun(settings);
-        g.Send("Buttons.CancelUpdateInfo;wait 1;Buttons.Play;wait 11;tap Cup1;wait 3");
-        return g;
-    }
-
-    /// <summary>From a round's start, waits out each shuffle and picks the ball's cup.</summary>
-    static string PlayTo(GameRun g, int picks)
-    {
-        var o = "";
-        for (int i = 0; i < picks; i++)
-        {
-            g.Send("wait 11");
-            o += g.Send("tap " + g.BallCup());
-        }
-        return o;
-    }
-
-    static string Lose(GameRun g)
-    {
-        g.Send("wait 11");
-        return g.Send("tap " + (g.BallCup() == "Cup1" ? "Cup2" : "Cup1") + ";wait 3");
-    }
-
     [Fact]
     public void StartShowsMenuWithBalanceAndScoresAndTheUpdateNoticeOnlyOnTheFirstRun()
     {
@@ -49,19 +23,19 @@ public class GameplayTests
     [Fact]
     public void RoundScoresRightPicksOnlyAfterTheShuffleAndGameOverSavesLastAndBestScores()
     {
-        using var g = Ready("ADS_LOAD_FAILS=1");
+        using var g = GameRun.Ready("ADS_LOAD_FAILS=1");
         g.Send("Buttons.Play;wait 3");
         Assert.DoesNotContain("Sound: point", g.Send("tap " + g.BallCup()));
         Assert.Contains("Sound: point1", g.Send("wait 9;tap " + g.BallCup()));
         var s = g.Send("wait 2.5;show");
         Assert.Contains("gamePlayScore: 1", s);
         Assert.DoesNotContain("ballView", s); // hidden again: the next shuffle runs
-        Assert.Contains("Sound: gameOver1", Lose(g));
+        Assert.Contains("Sound: gameOver1", g.Lose());
         s = g.Send("show");
         Assert.Contains("menuScoreValue: 1", s);
         Assert.Contains("menuHighScoreValue: 1", s);
         g.Send("Buttons.Play");
-        Lose(g);
+        g.Lose();
         s = g.Start("ADS_LOAD_FAILS=1") + g.Send("show");
         Assert.Contains("menuScoreValue: 0", s);
         Assert.Contains("menuHighScoreValue: 1", s);
@@ -87,7 +61,7 @@ public class GameplayTests
     [Fact]
     public void PauseFreezesTheRoundThenResumesOrGoesHome()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         Assert.Contains("UIPAUSEImage", g.Send("Buttons.Play;wait 2;Buttons.Pause;show"));
         // 20 s paused do not count: right after resuming the shuffle still runs and a pick does nothing.
         g.Send("wait 20;Notification.Submit false;wait 1");
@@ -103,16 +77,16 @@ public class GameplayTests
     [Fact]
     public void RevivalVideoPlaysOnFromTheLastScoreAndIsOfferedOncePerRun()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         g.Send("Buttons.Play");
-        PlayTo(g, 1);
-        Lose(g);
+        g.PlayTo(1);
+        g.Lose();
         Assert.Contains("UIRevivalImage", g.Send("show"));
         var s = g.Send("Notification.Submit;wait 4;show");
         Assert.Contains("reward video shown", s);
         Assert.Contains("gamePlayScore: 1", s);
-        Assert.Contains("Sound: point2", PlayTo(g, 1));
-        Lose(g);
+        Assert.Contains("Sound: point2", g.PlayTo(1));
+        g.Lose();
         s = g.Send("show"); // the second game over of the revived run: no offer, straight to the menu
         Assert.DoesNotContain("UIRevivalImage", s);
         Assert.Contains("menuScoreValue: 2", s);
@@ -121,17 +95,17 @@ public class GameplayTests
     [Fact]
     public void RevivalNoReturnsToTheMenuAndAVideoClosedEarlyShowsTheError()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         g.Send("Buttons.Play");
-        PlayTo(g, 1);
-        Lose(g);
+        g.PlayTo(1);
+        g.Lose();
         var s = g.Send("Notification.ClosePopUp;wait 3;show");
         Assert.DoesNotContain("UIRevivalImage", s);
         Assert.Contains("menuScoreValue: 1", s);
         g.Start("ADS_VIDEO_CLOSED_EARLY=1");
         g.Send("Buttons.Play");
-        PlayTo(g, 1);
-        Lose(g);
+        g.PlayTo(1);
+        g.Lose();
         s = g.Send("Notification.Submit;wait 4;show");
         Assert.Contains("reward video shown", s);
         Assert.Contains("UIErrorImage", s);
@@ -140,15 +114,15 @@ public class GameplayTests
     [Fact]
     public void PeriodicRevivalButtonReloadsPlaysTheVideoAndGoesOnFromTheLastScore()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         for (int i = 0; i < 4; i++)
         {
             g.Send("Buttons.Play");
-            Lose(g);
+            g.Lose();
         }
         g.Send("CrossPromotion.CloseInterstitialAd;wait 1;Buttons.Play"); // the 4th game over brought the house ad
-        PlayTo(g, 1);
-        Lose(g); // the 5th game: a rate prompt is due, so the revival waits on the menu
+        g.PlayTo(1);
+        g.Lose(); // the 5th game: a rate prompt is due, so the revival waits on the menu
         Assert.Contains("menuCanvas/priodicRevival", g.Send("Notification.ClosePopUp;wait 1;show"));
         var s = g.Send("Buttons.RevivalWithAd;wait 2;show");
         Assert.Contains("reward video shown", s);
@@ -159,7 +133,7 @@ public class GameplayTests
     [Fact]
     public void AutoPlayFromAnotherSceneStartsAGameAtOnce()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         var s = g.Send("Buttons.Language;wait 1;Buttons.AutoPlay;wait 2;show");
         Assert.Contains("Scene 0", s);
         Assert.Contains("gamePlayScore: 0", s);
@@ -198,15 +172,15 @@ public class GameplayTests
     [Fact]
     public void ScoreMilestonesBringMoreCupsAndAchievements()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         g.Send("Buttons.Play");
-        Assert.DoesNotContain("achievement", PlayTo(g, 4));
+        Assert.DoesNotContain("achievement", g.PlayTo(4));
         Assert.DoesNotContain("Cup4", g.Send("wait 2;show"));
-        Assert.Contains("achievement unlocked ACHIEVEMENT_5_ID_PLACEHOLDER", PlayTo(g, 1));
+        Assert.Contains("achievement unlocked ACHIEVEMENT_5_ID_PLACEHOLDER", g.PlayTo(1));
         var s = g.Send("wait 2;show");
         Assert.Contains("CupManager/Cup4", s);
         Assert.DoesNotContain("Cup5", s);
-        Assert.Contains("achievement unlocked ACHIEVEMENT_10_ID_PLACEHOLDER", PlayTo(g, 5));
+        Assert.Contains("achievement unlocked ACHIEVEMENT_10_ID_PLACEHOLDER", g.PlayTo(5));
         Assert.Contains("CupManager/Cup5", g.Send("wait 2;show"));
     }
 }

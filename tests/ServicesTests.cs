@@ -10,27 +10,13 @@ public class ServicesTests
 {
     const string Network = "There was a problem connecting to the network! Try again.";
 
-    /// <summary>A first run with the update notice closed and the tutorial done, back at the menu.</summary>
-    internal static GameRun Ready(params string[] env)
-    {
-        var g = new GameRun(env);
-        g.Send("Buttons.CancelUpdateInfo;Buttons.Play;wait 12;tap Cup1;wait 5");
-        return g;
-    }
-
     /// <summary>Closes a house ad left open (it blocks taps), plays a game with <paramref name="right"/> right picks,
     /// then a wrong one; the output ends with the menu's `show`.</summary>
     internal static string GameOver(GameRun g, int right = 0)
     {
         var o = g.Send("show").Contains("InterstitialCanvas/") ? g.Send("key Escape;wait 1") : "";
-        o += g.Send("Buttons.Play");
-        for (int i = 0; ; i++)
-        {
-            o += g.Send("wait 12");
-            var ball = g.BallCup();
-            if (i == right) return o + g.Send("tap " + (ball == "Cup1" ? "Cup2" : "Cup1") + ";wait 5;show");
-            o += g.Send("tap " + ball);
-        }
+        o += g.Send("Buttons.Play;wait 1") + g.PlayTo(right) + g.Lose();
+        return o + g.Send("wait 2;show");
     }
 
     /// <summary>Edits the saved PlayerPrefs file while the game waits for input (it writes only on changes).</summary>
@@ -51,7 +37,7 @@ public class ServicesTests
     [Fact]
     public void BannerAtStart_InterstitialEveryThirdGameOver_HouseAdOtherwise()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         Assert.Contains("Ad: AdMob banner shown", g.Start());
         for (int i = 1; i <= 4; i++)
         {
@@ -67,7 +53,7 @@ public class ServicesTests
     [Fact]
     public void HouseAdsFollowInterstitialOrder_SkipOwnGame_WrapAround()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         // 0 keeps the order saved by the previous house ad.
         foreach (var (order, game) in new[] { (1, "jellyjump"), (0, "dicedrop"), (5, "stackrunner") })
         {
@@ -82,7 +68,7 @@ public class ServicesTests
     [Fact]
     public void WatchAdInMenu_Gives25CoinsWithCelebration()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         var o = g.Send("Buttons.WatchAd;show");
         Assert.Contains("Ad: AppLovin reward video shown", o);
         Assert.DoesNotContain("AdMob reward video", o);
@@ -94,7 +80,7 @@ public class ServicesTests
     [Fact]
     public void AdsLoadFails_NothingShown_AppLovinVideoClosedEarly_NoReward()
     {
-        using (var g = Ready("ADS_LOAD_FAILS=1"))
+        using (var g = GameRun.Ready("ADS_LOAD_FAILS=1"))
         {
             var o = g.Start("ADS_LOAD_FAILS=1");
             for (int i = 0; i < 3; i++) o += GameOver(g);
@@ -102,7 +88,7 @@ public class ServicesTests
             Assert.DoesNotContain("Ad:", o);
             Assert.Contains("menuRubyBalance: 0", o);
         }
-        using (var g = Ready("ADS_VIDEO_CLOSED_EARLY=1"))
+        using (var g = GameRun.Ready("ADS_VIDEO_CLOSED_EARLY=1"))
         {
             var o = g.Send("Buttons.WatchAd;show");
             Assert.Contains("Ad: AppLovin reward video shown", o);
@@ -114,7 +100,7 @@ public class ServicesTests
     [Fact]
     public void RatePrompt_After5Games_LaterAsksAgain5GamesLater_YesOpensStoreOnceAndNeverAsksAgain()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         const string rateUrl = "OpenURL: https://play.google.com/store/apps/details?id=com.example.tabletopper";
         for (int i = 1; i <= 15; i++)
         {
@@ -131,7 +117,7 @@ public class ServicesTests
     {
         // No video is ready, so the watch-ad offer does not take the free offer's place.
         string[] env = { "ADS_LOAD_FAILS=1" };
-        using var g = Ready(env);
+        using var g = GameRun.Ready(env);
         for (int i = 1; i <= 3; i++)
             Assert.Equal(i == 3, GameOver(g).Contains("offers/freeOfferButton"));
         var o = g.Send("Buttons.FreeGift;show");
@@ -155,7 +141,7 @@ public class ServicesTests
     [Fact]
     public void UnlockCharacter_With100Coins_TakesThemAndUnlocksTheWornSkin()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         var o = g.Send("Buttons.GiveTestCurrency;Buttons.GiveTestCurrency;Buttons.GiveTestCurrency;Buttons.UnloackCharacter;show");
         Assert.Contains("menuRubyBalance: 75", o);
         Assert.DoesNotContain("characterUnlockCelebrationButton", o);
@@ -171,7 +157,7 @@ public class ServicesTests
     [Fact]
     public void SoundToggle_OffKeptAcrossRestart_OnClicks_MusicInGameOnly()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         Assert.DoesNotContain("Sound:", g.Send("Buttons.ToggleSound"));
         g.Start();
         Assert.DoesNotContain("Sound:", GameOver(g));
@@ -184,7 +170,7 @@ public class ServicesTests
     [Fact]
     public void Social_SignInFailsShowsError_LeaderboardAchievementsSignIn_LogOutKept()
     {
-        using var g = Ready("SIGN_IN_FAILS=1");
+        using var g = GameRun.Ready("SIGN_IN_FAILS=1");
         var o = g.Send("Buttons.Leaderboard;wait 1;show");
         Assert.Contains("Play Games: sign-in failed", o);
         Assert.Contains("UIPopUpDescription: " + Network, o);
@@ -203,7 +189,7 @@ public class ServicesTests
     [Fact]
     public void Share_AfterOneSecond_PrintsShareSheet()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         Assert.DoesNotContain("Share:", g.Send("Buttons.Share"));
         Assert.Contains("Share: #Tabletopper | #Tabletopper is so much FUN!!!Download this amazing game! https://game-download.example/get | image 1080x1920",
             g.Send("wait 1"));
@@ -212,7 +198,7 @@ public class ServicesTests
     [Fact]
     public void LikeMoreRate_OpenTheirUrls()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         var o = g.Send("Buttons.Like;CrossPromotion.More;Buttons.Rate");
         Assert.Contains("OpenURL: https://www.facebook.com/RalveTro", o);
         Assert.Contains("OpenURL: https://play.google.com/store/apps/dev?id=DEVELOPER_ID", o);
@@ -222,7 +208,7 @@ public class ServicesTests
     [Fact]
     public void MoreGames_ShowsGames_OpensOne_Closes()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         var o = g.Send("Buttons.MoreGames;wait 1;show");
         Assert.Contains("MoreGamesCanvas/Base/moreText: more", o);
         Assert.Contains("MoreGamesCanvas/Base/Game4", o);
@@ -234,7 +220,7 @@ public class ServicesTests
     [Fact]
     public void ExitPopup_NoStays_YesQuits()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         Assert.Contains("UIPopUpTitle: EXIT", g.Send("Buttons.Back;wait 1;show"));
         var o = g.Send("Notification.ClosePopUp;wait 1;show");
         Assert.DoesNotContain("UIPopUpTitle", o);
@@ -248,7 +234,7 @@ public class ServicesTests
     {
         // No video, so the scored game over offers no revival.
         string[] env = { "ADS_LOAD_FAILS=1" };
-        using var g = Ready(env);
+        using var g = GameRun.Ready(env);
         Assert.Contains("menuRubyBalance: 25", g.Send("Buttons.GiveTestCurrency;show"));
         Assert.Contains("menuRubyBalance: 0", g.Send("Buttons.RemoveTestCurrency;show"));
         g.Send("Buttons.GiveTestCurrency");
@@ -264,7 +250,7 @@ public class ServicesTests
     [Fact]
     public void RemoveAd_BillingUnpaid_ErrorPopupAndAdsStay()
     {
-        using var g = Ready();
+        using var g = GameRun.Ready();
         var o = g.Send("Buttons.RemoveAd;wait 1;show");
         Assert.Contains("UIPopUpDescription: There was a problem during purchase! Please try again.", o);
         Assert.Contains("Ad: AdMob banner shown", g.Start());
@@ -277,7 +263,7 @@ public class ServicesInProcessTests
     [Fact]
     public void RecordedRemoveAdPurchase_StopsBannerAndInterstitials_KeepsVideos()
     {
-        using var g = ServicesTests.Ready();
+        using var g = GameRun.Ready();
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", g.DataDir);
         Soomla.Store.SoomlaStore.TestRecordPurchase(".removead");
         var o = g.Start();
