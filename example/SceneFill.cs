@@ -45,7 +45,7 @@ static class SceneFill
         for (var t = o.GetType(); t != null && t != typeof(object) && t.Assembly != Engine; t = t.BaseType)
             foreach (var f in t.GetFields(All))
             {
-                if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
                 Type ft = f.FieldType;
                 object v = f.GetValue(o);
                 if (ft == typeof(string))
@@ -71,7 +71,7 @@ static class SceneFill
 
     static bool IsPlain(Type t) =>
         t.IsClass && !t.IsAbstract && !typeof(IEnumerable).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
-        && ((t.Attributes & TypeAttributes.Serializable) != 0 || t.Namespace == "UnityEngine.Events")
+        && (t.IsDefined(typeof(SerializableAttribute)) || t.Namespace == "UnityEngine.Events")
         && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null;
 
     static object Make(Type ft, string name, Transform parent)
