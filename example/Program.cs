@@ -60,19 +60,19 @@ static class Program
         }
     }
 
-    /// <summary>Calls a public method on the first active, enabled component of the type, as a bound button does.</summary>
+    /// <summary>Calls a public instance method on the first active, enabled component of the type, as a bound button does.</summary>
     static void Call(string[] a)
     {
         int dot = a[0].LastIndexOf('.');
         string type = a[0].Substring(0, dot), name = a[0].Substring(dot + 1);
         var args = a.Skip(1).ToArray();
         var c = Find(b => b.GetType().Name == type) ?? throw new Exception("No active " + type);
-        var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+        var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .Where(x => x.Name == name && x.GetParameters().Length >= args.Length && x.GetParameters().Skip(args.Length).All(p => p.IsOptional))
             .OrderBy(x => x.GetParameters().Length).FirstOrDefault()
             ?? throw new Exception("No method " + a[0] + " taking " + args.Length + " argument(s)");
         var ps = m.GetParameters();
-        m.Invoke(m.IsStatic ? null : c, ps.Select((p, i) => i >= args.Length ? p.DefaultValue
+        m.Invoke(c, ps.Select((p, i) => i >= args.Length ? p.DefaultValue
             : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType, Inv)).ToArray());
     }
 

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The running score and the best one. Both are read back from PlayerPrefs when scene 0 loads.
+/// The running score and the best one. The score is read back from PlayerPrefs once, when the
+/// program starts, and then lives on across scene loads. The best one is read back each time scene 0 loads.
 /// </summary>
 public class ScoreManager : MonoBehaviour
 {
@@ -9,6 +10,7 @@ public class ScoreManager : MonoBehaviour
     public static int score;
     public static int highScore;
     const string LAST_SCORE = "LastScore";
+    static bool isLastScoreRead;
 
     void Awake()
     {
@@ -17,7 +19,11 @@ public class ScoreManager : MonoBehaviour
             Instance = this;
         }
 
-        score = GetLastScore();
+        if (!isLastScoreRead)
+        {
+            isLastScoreRead = true;
+            score = GetLastScore();
+        }
         highScore = PlayerPrefs.GetInt(CONSTANT.KEY_HS);
     }
 

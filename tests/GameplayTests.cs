@@ -70,7 +70,10 @@ public class GameplayTests
         Assert.DoesNotContain("UIPAUSEImage", s);
         Assert.Contains("Sound: point1", g.Send("wait 9;tap " + g.BallCup()));
         Assert.Contains("UIPAUSEImage", g.Send("wait 1;key Escape;show"));
-        Assert.Contains("menuCanvas/play", g.Send("Notification.Submit true;wait 2;show"));
+        var menu = g.Send("Notification.Submit true;wait 2;show");
+        Assert.Contains("menuCanvas/play", menu);
+        Assert.Contains("menuScoreValue: 1", menu); // the game left through the pause popup counts
+        Assert.Contains("menuHighScoreValue: 1", menu);
         Assert.Contains("UIPAUSEImage", g.Send("Buttons.Play;wait 1;background;show"));
     }
 
@@ -120,7 +123,7 @@ public class GameplayTests
             g.Send("Buttons.Play");
             g.Lose();
         }
-        g.Send("CrossPromotion.CloseInterstitialAd;wait 1;Buttons.Play"); // the 4th game over brought the house ad
+        g.Send("CrossPromotion.HideInterstitialAd;wait 1;Buttons.Play"); // the 4th game over brought the house ad
         g.PlayTo(1);
         g.Lose(); // the 5th game: a rate prompt is due, so the revival waits on the menu
         Assert.Contains("menuCanvas/priodicRevival", g.Send("Notification.ClosePopUp;wait 1;show"));

@@ -168,7 +168,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void Social_SignInFailsShowsError_LeaderboardAchievementsSignIn_LogOutKept()
+    public void Social_SignInFailsShowsError_LeaderboardAchievementsSignIn()
     {
         using var g = GameRun.Ready("SIGN_IN_FAILS=1");
         var o = g.Send("Buttons.Leaderboard;wait 1;show");
@@ -182,8 +182,6 @@ public class ServicesTests
         Assert.Contains("Leaderboard:", o);
         Assert.Contains("Achievements: (none unlocked)", o);
         Assert.Contains("Play Games: signed in", g.Start());
-        Assert.Contains("Play Games: signed out", g.Send("SocialService.LogOut"));
-        Assert.DoesNotContain("signed in", g.Start());
     }
 
     [Fact]
@@ -271,5 +269,14 @@ public class ServicesInProcessTests
         Assert.DoesNotContain("Ad:", o);
         Assert.DoesNotContain("InterstitialCanvas", o);
         Assert.Contains("Ad: AppLovin reward video shown", g.Send("Buttons.WatchAd"));
+    }
+
+    [Fact]
+    public void LogOutIsKeptSoTheNextStartDoesNotSignIn()
+    {
+        using var g = new GameRun(); // no button reaches the static LogOut: the code calls it
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", g.DataDir);
+        SocialService.LogOut();
+        Assert.DoesNotContain("signed in", g.Start());
     }
 }
