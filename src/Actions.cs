@@ -55,9 +55,8 @@ public class Actions : MonoBehaviour
 
     public static IEnumerator _MoveRigidBody(Rigidbody rb, Vector3 position, float duration, Action callBack = null)
     {
-        // Starts from the local position but MovePosition takes world space, so the two only agree
-        // when the body has no parent or its parent has an identity transform.
-        Vector3 startPos = rb.transform.localPosition;
+        // Starts from the world position, the space MovePosition and position are in.
+        Vector3 startPos = rb.transform.position;
         float i = 0;
 
         while (i < 1)
@@ -96,14 +95,15 @@ public class Actions : MonoBehaviour
     public static IEnumerator _FadeTo(ParticleSystem obj, float aValue, float aTime, Action callBack = null)
     {
         float alpha = obj.startColor.a;
-        // The for loop checks t before drawing, so the last frame drawn has t below 1 and the
-        // target alpha is only approached, never set exactly.
+        // The for loop checks t before drawing, so the last frame drawn has t below 1; the target
+        // alpha is set once the loop ends.
         for (float t = 0.0f; t < 1.0f; t += Time.deltaTime / aTime)
         {
             // RGB is always forced to white; only alpha is tweened.
             obj.startColor = new Color(1, 1, 1, Mathf.Lerp(alpha, aValue, t));
             yield return null;
         }
+        obj.startColor = new Color(1, 1, 1, aValue);
 
         if (callBack != null)
         {
@@ -120,6 +120,7 @@ public class Actions : MonoBehaviour
             text.color = new Color(text.color.r, text.color.g, text.color.b, Mathf.Lerp(alpha, aValue, t));
             yield return null;
         }
+        text.color = new Color(text.color.r, text.color.g, text.color.b, aValue);
         if (callBack != null)
         {
             callBack();
@@ -135,6 +136,7 @@ public class Actions : MonoBehaviour
             text.color = new Color(text.color.r, text.color.g, text.color.b, Mathf.Lerp(alpha, aValue, t));
             yield return null;
         }
+        text.color = new Color(text.color.r, text.color.g, text.color.b, aValue);
         if (callBack != null)
         {
             callBack();
@@ -159,17 +161,16 @@ public class Actions : MonoBehaviour
         }
     }
 
-    public static IEnumerator _FadeTo(Color image, float aValue, float duration, Action callBack = null)
+    public static IEnumerator _FadeTo(Graphic image, float aValue, float duration, Action callBack = null)
     {
-        float alpha = image.a;
+        float alpha = image.color.a;
 
         for (float t = 0.0f; t < 1.0f; t += Time.deltaTime / duration)
         {
-            // Color is a struct, so this only changes the local copy; the caller's colour is not
-            // affected.
-            image = new Color(image.r, image.g, image.b, Mathf.Lerp(alpha, aValue, t));
+            image.color = new Color(image.color.r, image.color.g, image.color.b, Mathf.Lerp(alpha, aValue, t));
             yield return null;
         }
+        image.color = new Color(image.color.r, image.color.g, image.color.b, aValue);
 
         if (callBack != null)
         {
@@ -234,8 +235,8 @@ public class Actions : MonoBehaviour
 
     public static void RotateAgainstTarget(GameObject obj, GameObject target)
     {
-        // Aims along the sum of the two positions, with PV.FORWARD as the up vector.
-        Quaternion wantedRotation = Quaternion.LookRotation(obj.transform.position + target.transform.position, PV.FORWARD);
+        // Aims from the object toward the target, with PV.FORWARD as the up vector.
+        Quaternion wantedRotation = Quaternion.LookRotation(target.transform.position - obj.transform.position, PV.FORWARD);
         // Zeroing x and y leaves a quaternion that is not normalised, which Slerp is given as it
         // is.
         wantedRotation.x = 0;
@@ -289,9 +290,8 @@ public class Actions : MonoBehaviour
     public static IEnumerator _RotateBy(GameObject obj, Vector3 target, float duration, Action callBack = null)
     {
         Quaternion from = obj.transform.rotation;
-        // Adds target to the raw quaternion components, not to Euler angles, so the result is not
-        // the start rotation turned by target degrees.
-        Quaternion to = Quaternion.Euler(new Vector3(from.x + target.x, from.y + target.y, from.z + target.z));
+        // target holds Euler angles in degrees, added to the start rotation's.
+        Quaternion to = Quaternion.Euler(from.eulerAngles + target);
         float t = 0.0f;
 
         while (t < 1.0f)
@@ -347,14 +347,13 @@ public class Actions : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            // x and y are offsets around zero, not around the start position; only z is kept.
-            g.transform.localPosition = new Vector3(x, y, prevPos.z);
+            // x and y are offsets around the start position.
+            g.transform.localPosition = new Vector3(prevPos.x + x, prevPos.y + y, prevPos.z);
 
             yield return null;
         }
 
-        // duration is passed as t, so any duration of 1 or more snaps straight back to prevPos.
-        g.transform.localPosition = Vector3.Lerp(g.transform.localPosition, prevPos, duration);
+        g.transform.localPosition = prevPos;
         yield return null;
 
         if (callBack != null)

@@ -315,13 +315,15 @@ public class CrossPromotion : MonoBehaviour
 			{
 				jsonString = www.text;
 
-				// ReadAllText throws when no saved file exists. The empty catch swallows that, so
-				// the rotation reset and save are skipped and the callback still runs.
+				// With no saved file yet, the first download is saved. Any other exception is
+				// swallowed, so the callback still runs.
 				try
 				{
 					string r = CrossPromotion.GetJSONStringFromResources();
 
-					if (r != string.Empty && r != null && string.Compare(jsonString, r) != 0)
+					if (r == null)
+						Save("games.json", jsonString);
+					else if (r != string.Empty && r != null && string.Compare(jsonString, r) != 0)
 					{
 						// reset the Int ORDER count if the JSON data is updated
 						SetCurrentOrder(INTERSTITIAL_ORDER, 0);
@@ -401,13 +403,14 @@ public class CrossPromotion : MonoBehaviour
 
 	/// <summary>
 	/// Fade advances by Time.deltaTime, so it would never finish while paused. The canvas is hidden
-	/// directly instead.
+	/// and reset directly instead.
 	/// </summary>
 	public static void CloseInterstitialAd()
 	{
 		if (Time.timeScale == 0)
 		{
-			Instance.interstitialCanvas.SetActive(false);
+			isShowingInterstitial = false;
+			Instance.ResetInterstitialCanvas();
 		}
 		else
 		{
@@ -532,7 +535,8 @@ public class CrossPromotion : MonoBehaviour
 
 	public static string GetJSONStringFromResources()
 	{
-		return System.IO.File.ReadAllText(GetPath() + "_MoreGames/games.json");
+		string path = GetPath() + "_MoreGames/games.json";
+		return System.IO.File.Exists(path) ? System.IO.File.ReadAllText(path) : null;
 	}
 
 	private static string GetPath()

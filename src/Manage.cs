@@ -137,8 +137,8 @@ public class Manage : MonoBehaviour
             var seq = DOTween.Sequence();
 
             seq.Append(CupManager.Instance.cups[i].transform.DOLocalMoveY(0.27f, 0.35f));
-            seq.Join(CupManager.Instance.cups[i].transform.DOLocalMoveY(0.23f, 0.35f));
-            seq.Join(CupManager.Instance.cups[i].transform.DOLocalMoveY(0.27f, 0.35f));
+            seq.Append(CupManager.Instance.cups[i].transform.DOLocalMoveY(0.23f, 0.35f));
+            seq.Append(CupManager.Instance.cups[i].transform.DOLocalMoveY(0.27f, 0.35f));
             // -1 loops with Yoyo keeps the cups bouncing until the scene is reloaded.
             seq.SetLoops(-1, LoopType.Yoyo);
         }

@@ -400,10 +400,14 @@ public class Notification : TimeScaleIndependentUpdate
         StartCoroutine(Actions._ZoomTo(UIProgressBarLoading, PV.V_1P3_1P3_1P3, 0.2f, null));
         yield return PV.W_P2;
         StartCoroutine(Actions._ZoomTo(UIProgressBarLoading, PV.V_0_0_0, 0.2f, null));
-        StartCoroutine(Actions._FadeTo(UIProgressBarPanel, -0.1f, 0.2f));
+        // The backdrop that the show faded in goes, unless a pop-up is still open on it.
+        if (!isOpened)
+            StartCoroutine(Actions._FadeTo(NotificationPanel, -0.1f, 0.2f));
         yield return PV.W_P2;
 
         UIParentProgressBar.SetActive(false);
+        if (!isOpened)
+            canvas.SetActive(false);
     }
 
     IEnumerator _ShowingPopUp()

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Gameplay jobs through the host (start, rounds, tutorial, pause, revival, auto-play, Escape, loading) and their rules.</summary>
@@ -233,6 +234,30 @@ public class GameplayTestsInProcess
         Assert.True(rests > 100);
         foreach (var o in new[] { pm, cm.gameObject, ball.gameObject, ball.ballView, cam.gameObject }) UnityEngine.Object.Destroy(o);
         Difficulty.SetDifficulty(0);
+        EngineHost.Frame();
+    }
+
+    [Fact]
+    public void LoadingIndicatorHidesWithItsBackdropAndCanvas()
+    {
+        var n = new GameObject("Notification").AddComponent<Notification>();
+        n.canvas = new GameObject("canvas");
+        n.NotificationPanel = new GameObject("NotificationPanel").AddComponent<Image>();
+        n.UIParentProgressBar = new GameObject("UIParentProgressBar");
+        n.UIProgressBarLoading = new GameObject("UIProgressBarLoading");
+        n.UIProgressBarPanel = new GameObject("UIProgressBarPanel").AddComponent<Image>();
+        bool shown = false;
+        n.ShowProgressBar(s => shown = s);
+        for (int f = 0; f < 60; f++) EngineHost.Frame();
+        Assert.True(shown && n.canvas.activeSelf && n.NotificationPanel.color.a == 1);
+        n.HideProgressBar();
+        for (int f = 0; f < 60; f++) EngineHost.Frame();
+        Assert.False(n.canvas.activeSelf || n.UIParentProgressBar.activeSelf);
+        Assert.True(n.NotificationPanel.color.a <= 0);
+        Assert.Equal(1f, n.UIProgressBarPanel.color.a);
+        foreach (var o in new[] { n.gameObject, n.canvas, n.NotificationPanel.gameObject, n.UIParentProgressBar, n.UIProgressBarLoading, n.UIProgressBarPanel.gameObject })
+            UnityEngine.Object.Destroy(o);
+        Notification.Instance = null;
         EngineHost.Frame();
     }
 }

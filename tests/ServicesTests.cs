@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using UnityEngine;
+using com.ralvetro.services.AdManager;
 using Xunit;
 
 /// <summary>Ads, offers, rate prompt, sound, social, share, links, more games, exit and test buttons, through the host.</summary>
@@ -278,5 +282,36 @@ public class ServicesInProcessTests
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", g.DataDir);
         SocialService.LogOut();
         Assert.DoesNotContain("signed in", g.Start());
+    }
+
+    static void Set(object o, string field, object value) =>
+        o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
+
+    [Fact]
+    public void AdManagerStaysInitializedOnASecondCall_EachNewInterstitialKeepsItsEvents()
+    {
+        var go = new GameObject("AdManager");
+        AdManager ads = go.AddComponent<AdManager>();
+        AdNetworks networks = go.AddComponent<AdNetworks>();
+        AdPriorities priorities = go.AddComponent<AdPriorities>();
+        AdMobAd adMob = go.AddComponent<AdMobAd>();
+        var priority = new AdPriority();
+        foreach (var type in new[] { "banner", "interstitial", "rewardVideo" }) Set(priority, type, new[] { AdNetworkName.AdMob });
+        foreach (var id in new[] { "bannerAdId", "interstitialAdId", "rewardAdId" }) Set(adMob, id, new Id());
+        Set(priorities, "android", priority);
+        Set(networks, "adNetworks", new List<AdNetwork> { adMob });
+        Set(ads, "adNetworks", networks);
+        Set(ads, "adPriorities", priorities);
+        int closed = 0;
+        Action<AdNetwork, AdType> onClose = (n, t) => closed++;
+        AdManager.OnCloseAd += onClose;
+        AdManager.Initialize();
+        AdManager.Initialize();
+        Assert.True(AdManager.IsAvailableRewardVideo());
+        for (int i = 0; i < 3; i++) Assert.True(AdManager.ShowInterstitialAd());
+        Assert.Equal(3, closed);
+        AdManager.OnCloseAd -= onClose;
+        UnityEngine.Object.Destroy(go);
+        EngineHost.Frame();
     }
 }

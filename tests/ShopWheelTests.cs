@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The shop, the fortune wheel, the language screen and the button-set toggler, through the host.</summary>
@@ -142,7 +143,38 @@ public class ShopWheelInProcessTests
         Assert.Equal(5, done);
         Assert.Equal(new Vector3(1, 2, 3), go.transform.localPosition);
         Assert.Equal(0.25f, sr.color.a);
-        UnityEngine.Object.Destroy(go);
+        // Rotations, shakes and moves of a body start from where the object is; a Graphic fades.
+        var target = new GameObject("target");
+        Quaternion Aim(Vector3 at)
+        {
+            go.transform.position = at;
+            target.transform.position = at + Vector3.right;
+            go.transform.rotation = Quaternion.identity;
+            for (int i = 0; i < 30; i++) Actions.RotateAgainstTarget(go, target);
+            return go.transform.rotation;
+        }
+        Assert.Equal(Aim(Vector3.zero), Aim(new Vector3(0, 10, 0)));
+        go.transform.rotation = Quaternion.Euler(0, 0, 30);
+        mono.StartCoroutine(Actions._RotateBy(go, new Vector3(0, 0, 45), 0.25f));
+        var start = go.transform.localPosition = new Vector3(5, 5, 0);
+        mono.StartCoroutine(Actions._DoShake(go, 0.5f, 0.2f, 10f, () => done++));
+        var parent = new GameObject("parent");
+        parent.transform.position = new Vector3(10, 0, 0);
+        var body = new GameObject("body").AddComponent<Rigidbody>();
+        body.transform.SetParent(parent.transform, false);
+        mono.StartCoroutine(Actions._MoveRigidBody(body, new Vector3(12, 0, 0), 0.5f));
+        var raw = new GameObject("raw").AddComponent<RawImage>();
+        mono.StartCoroutine(Actions._FadeTo(raw, 0f, 0.25f, () => done++));
+        Frames(15);
+        Assert.InRange((go.transform.localPosition - start).magnitude, 0.001f, 0.3f);
+        Assert.InRange(body.transform.position.x, 10.5f, 11.5f);
+        Frames(30);
+        Assert.Equal(7, done);
+        Assert.Equal(75f, go.transform.rotation.eulerAngles.z, 2);
+        Assert.Equal(start, go.transform.localPosition);
+        Assert.Equal(12f, body.transform.position.x, 3);
+        Assert.Equal(0f, raw.color.a);
+        foreach (var o in new[] { go, target, parent, raw.gameObject }) UnityEngine.Object.Destroy(o);
     }
 
     [Fact]

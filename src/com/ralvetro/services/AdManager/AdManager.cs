@@ -14,6 +14,7 @@ namespace com.ralvetro.services.AdManager
         private static bool _isInitialized = false;
         private static bool _isAdRemoved;
         private static AdManager _self;
+        private static AdManager _initializedManager;
         private static VideoType viewedVideoType = VideoType.NONE;
 
         /// <summary>
@@ -58,9 +59,11 @@ namespace com.ralvetro.services.AdManager
         public static void Initialize(bool adRemoved = false)
         {
             _isAdRemoved = adRemoved;
-            if (!_isInitialized)
+            // A repeat call keeps the manager initialized; only a new manager's networks are set up.
+            if (!_isInitialized || _initializedManager != self)
             {
                 _isInitialized = true;
+                _initializedManager = self;
                 // Networks must be initialized before OnInitializedAd fires and before the first
                 // banner request is routed through them.
                 self.adNetworks.Initialize(self.adPriorities, adRemoved);
@@ -68,8 +71,6 @@ namespace com.ralvetro.services.AdManager
                 if (!adRemoved)
                     Show(AdType.Banner);
             }
-            else
-                _isInitialized = false;
         }
 
         public static void RemoveAd(bool value)

@@ -119,6 +119,13 @@ namespace com.ralvetro.services.AdManager
             {
                 // Initialize an InterstitialAd.
                 interstitial = new InterstitialAd(interstitialAdId.GetPlatformBasedId());
+                // Events registered once go on each new interstitial too.
+                if (isRegisteredEvents)
+                {
+                    interstitial.OnAdClosed += OnInterstitialAdClosed;
+                    interstitial.OnAdFailedToLoad += OnInterstitialAdFailedToLoad;
+                    interstitial.OnAdOpening += OnInterstitialAdOpening;
+                }
 
                 // Load the interstitial with the request.
                 AdRequest request;

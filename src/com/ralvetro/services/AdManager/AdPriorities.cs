@@ -11,26 +11,35 @@ namespace com.ralvetro.services.AdManager
         private static bool _init = false;
 
         /// <summary>
+        /// The priority of the platform built for: ios on iOS, else android.
+        /// </summary>
+#if UNITY_IOS
+        private AdPriority platform => ios;
+#else
+        private AdPriority platform => android;
+#endif
+
+        /// <summary>
         /// Returns the priority array itself, not a copy, so callers see the inspector order.
         /// </summary>
         public AdNetworkName[] GetNetworkNamesByAdType(AdType type)
         {
-            return android.GetNetworksByAdType(type);
+            return platform.GetNetworksByAdType(type);
         }
         
         public AdPriority GetAdPriority()
         {
-            return android;
+            return platform;
         }
 
         public List<AdNetworkName> GetAllAdNetworkNames()
         {
-            return android.GetAllNetworks();
+            return platform.GetAllNetworks();
         }
 
         /// <summary>
         /// True if the name appears in any of the banner, interstitial or reward lists of the
-        /// android priority.
+        /// platform's priority.
         /// </summary>
         public bool IsNetworkNameAvailable(AdNetworkName adNetworkName)
         {

@@ -23,11 +23,15 @@ namespace com.ralvetro.services.AdManager
         [SerializeField] private string ios;
 
         /// <summary>
-        /// The android id, as AdPriorities uses the android priority.
+        /// The id of the platform built for, as AdPriorities picks its priority.
         /// </summary>
         public string GetPlatformBasedId()
         {
+#if UNITY_IOS
+            return ios;
+#else
             return android;
+#endif
         }
     }
 }
