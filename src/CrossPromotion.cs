@@ -323,7 +323,7 @@ public class CrossPromotion : MonoBehaviour
 
 					if (r == null)
 						Save("games.json", jsonString);
-					else if (r != string.Empty && r != null && string.Compare(jsonString, r) != 0)
+					else if (r != string.Empty && string.Compare(jsonString, r) != 0)
 					{
 						// reset the Int ORDER count if the JSON data is updated
 						SetCurrentOrder(INTERSTITIAL_ORDER, 0);
