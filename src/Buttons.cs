@@ -80,7 +80,7 @@ public class Buttons : MonoBehaviour
 
     public void Like()
     {
-        Unity.Lang.Utils.isC4NOP("https://www.facebook.com/RalveTro");
+        Application.OpenURL("https://www.facebook.com/RalveTro");
     }
 
     public void MoreGames()

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using Unity.Lang;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -74,7 +73,7 @@ public class CrossPromotion : MonoBehaviour
 
 	public void More()
 	{
-		Utils.isC4NOP("https://play.google.com/store/apps/dev?id=DEVELOPER_ID");
+		Application.OpenURL("https://play.google.com/store/apps/dev?id=DEVELOPER_ID");
 	}
 
 	public static void ShowInterstitial()

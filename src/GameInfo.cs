@@ -1,5 +1,4 @@
 using UnityEngine;
-using Unity.Lang;
 
 public class GameInfo : MonoBehaviour
 {
@@ -13,9 +12,9 @@ public class GameInfo : MonoBehaviour
         // call below.
         if (appUrl == string.Empty)
         {
-            Utils.isC4NOP(androidUrl);
+            Application.OpenURL(androidUrl);
             return;
         }
-        Utils.isC4NOP(appUrl);
+        Application.OpenURL(appUrl);
     }
 }
