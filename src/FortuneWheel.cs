@@ -75,7 +75,7 @@ public class FortuneWheel : MonoBehaviour {
 
     void NotEnoughCurrency() {
         SoundManager.Instance.PlaySound(SoundManager.Instance.notEnoughRuby);
-        notEnoughCurrencyEffect.SetTrigger("isTrigger");
+        notEnoughCurrencyEffect.SetTrigger(CONSTANT.IS_TRIGGER);
         StartCoroutine(_ShowInsufficientMessage());
     }
 

@@ -257,9 +257,9 @@ public class Notification : TimeScaleIndependentUpdate
         {
             // GetInt returns 0 for a missing key, so the first dismissal stores
             // RATE_GAME_PLAY_COUNT, and each later one adds that constant again.
-            int counter = PlayerPrefs.GetInt("rate_at_gameplay_key");
+            int counter = PlayerPrefs.GetInt(CONSTANT.RATE_AT_GAMEPLAY_KEY);
             counter += CONSTRAIN.RATE_GAME_PLAY_COUNT;
-            PlayerPrefs.SetInt("rate_at_gameplay_key", counter);
+            PlayerPrefs.SetInt(CONSTANT.RATE_AT_GAMEPLAY_KEY, counter);
         }
 
         StartCoroutine(_ClosingPopUp((isClosed) =>

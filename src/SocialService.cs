@@ -139,12 +139,12 @@ public class SocialService : MonoBehaviour
 	{
         // The flag is inverted: 0 means signed in and 1 means signed out. A missing key reads as
         // 0, so a fresh install tries to sign in at start.
-        return PlayerPrefs.GetInt("CS_IS_LOGGED_IN") == 0 ? true : false;
+        return PlayerPrefs.GetInt(CONSTANT.IS_LOGGED_IN) == 0 ? true : false;
 	}
 	
 	static void SetLoginStatus(bool loggedIn)
 	{
-        PlayerPrefs.SetInt("CS_IS_LOGGED_IN", loggedIn ? 0 : 1);
+        PlayerPrefs.SetInt(CONSTANT.IS_LOGGED_IN, loggedIn ? 0 : 1);
 	}
 	
 	static bool IsAchievementAlreadyUnlocked(string id)
