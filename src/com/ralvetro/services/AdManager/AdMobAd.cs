@@ -146,12 +146,12 @@ namespace com.ralvetro.services.AdManager
             if (enable && bannerView != null)
             {
                 bannerView.Show();
-                DebugLog.Print(networkName, AdType.Banner, "Banner Ad Shown.");
+                DebugLog.Print(networkName, AdType.Banner, DebugLog.BANNER_SHOWN);
                 return true;
             }
             else
             {
-                DebugLog.Print(networkName, AdType.Banner, "Banner Ad Not Available.");
+                DebugLog.Print(networkName, AdType.Banner, DebugLog.BANNER_NOT_AVAILABLE);
                 return false;
             }
         }
@@ -170,13 +170,13 @@ namespace com.ralvetro.services.AdManager
             if (IsAvailableInterstitial)
             {
                 interstitial.Show();
-                DebugLog.Print(networkName, AdType.Interstitial, "Interstitial Ad Shown.");
+                DebugLog.Print(networkName, AdType.Interstitial, DebugLog.INTERSTITIAL_SHOWN);
                 return true;
             }
             else
             {
                 DebugLog.Print(networkName,
-                    AdType.Interstitial, "Interstitial Ad Not Available.");
+                    AdType.Interstitial, DebugLog.INTERSTITIAL_NOT_AVAILABLE);
                 return false;
             }
         }
@@ -209,12 +209,12 @@ namespace com.ralvetro.services.AdManager
             {
                 rewardBasedVideoAd.Show();
                 rewardBasedEventHandlersSet = false;
-                DebugLog.Print(networkName, AdType.RewardVideo, "Video Ad Shown.");
+                DebugLog.Print(networkName, AdType.RewardVideo, DebugLog.VIDEO_SHOWN);
                 return true;
             }
             else
             {
-                DebugLog.Print(networkName, AdType.RewardVideo, "Video Ad Not Available.");
+                DebugLog.Print(networkName, AdType.RewardVideo, DebugLog.VIDEO_NOT_AVAILABLE);
                 return false;
             }
         }

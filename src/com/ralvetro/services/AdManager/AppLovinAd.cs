@@ -90,10 +90,10 @@ namespace com.ralvetro.services.AdManager
             if (IsAvailableRewardVideo)
             {
                 AppLovin.ShowRewardedInterstitial();
-                DebugLog.Print(networkName, AdType.RewardVideo, "Video Ad Shown.");
+                DebugLog.Print(networkName, AdType.RewardVideo, DebugLog.VIDEO_SHOWN);
                 return true;
             }
-            DebugLog.Print(networkName, AdType.RewardVideo, "Video Ad Not Available.");
+            DebugLog.Print(networkName, AdType.RewardVideo, DebugLog.VIDEO_NOT_AVAILABLE);
             return false;
         }
 
@@ -110,11 +110,11 @@ namespace com.ralvetro.services.AdManager
         {
             if (IsAvailableInterstitial)
             {
-                DebugLog.Print(networkName, AdType.Interstitial, "Interstitial Ad Shown.");
+                DebugLog.Print(networkName, AdType.Interstitial, DebugLog.INTERSTITIAL_SHOWN);
                 AppLovin.ShowInterstitial();
                 return true;
             }
-            DebugLog.Print(networkName, AdType.Interstitial, "Interstitial Ad Not Available.");
+            DebugLog.Print(networkName, AdType.Interstitial, DebugLog.INTERSTITIAL_NOT_AVAILABLE);
             return false;
         }
 

@@ -7,7 +7,7 @@ namespace com.ralvetro.services.AdManager
         private const string adsManager = "AdManager : ";
 
         /// <summary>
-        /// Shared message texts; AdMobAd passes the same strings as literals.
+        /// Shared message texts of the ad adapters.
         /// </summary>
         public const string VIDEO_SHOWN = "Video Ad Shown.";
         public const string VIDEO_NOT_AVAILABLE = "Video Ad Not Available.";
