@@ -135,14 +135,14 @@ public class CrossPromotion : MonoBehaviour
 				i = order;
 				for (; i < length; i++)
 				{
-					string buildId = (string)shortedOrderList[i]["buildId"];
-					string urlScheme = (string)shortedOrderList[i]["urlScheme"];
-					string interstitialOrder = (string)shortedOrderList[i]["interstitialOrder"];
+					string buildId = shortedOrderList[i]["buildId"];
+					string urlScheme = shortedOrderList[i]["urlScheme"];
+					string interstitialOrder = shortedOrderList[i]["interstitialOrder"];
 
 					if (!IsAlreadyInstalled(buildId, urlScheme))
 					{
 						downloadInterstitialImage.gameObject.GetComponent<GameInfo>().appUrl = GetUrl(shortedOrderList[i]);
-						StartCoroutine(DownloadAndShowInterstitial((string)shortedOrderList[i]["interstitialImageLink"]));
+						StartCoroutine(DownloadAndShowInterstitial(shortedOrderList[i]["interstitialImageLink"]));
 						order = i;
 						break;
 					}
@@ -196,7 +196,7 @@ public class CrossPromotion : MonoBehaviour
 		int i = 0;
 		for (; i < length; i++)
 		{
-			WWW www = new WWW((string)shortedOrderList[i][i != 0 ? "thumbnailImageLink" : "featuredImageLink"]);
+			WWW www = new WWW(shortedOrderList[i][i != 0 ? "thumbnailImageLink" : "featuredImageLink"]);
 			www.threadPriority = ThreadPriority.Low;
 			yield return www;
 			// When a download fails, the slot keeps its previous contents.
@@ -204,8 +204,8 @@ public class CrossPromotion : MonoBehaviour
 			{
 				MoreGames moreGames = new MoreGames();
 				moreGames.creativeTexutes = www.texture;
-				moreGames.iOSLink = (string)shortedOrderList[i]["iosUrl"];
-				moreGames.androidLink = (string)shortedOrderList[i]["androidUrl"];
+				moreGames.iOSLink = shortedOrderList[i]["iosUrl"];
+				moreGames.androidLink = shortedOrderList[i]["androidUrl"];
 				moreGamesList[i] = moreGames;
 			}
 		}
@@ -274,9 +274,9 @@ public class CrossPromotion : MonoBehaviour
 		int i;
 		for (i = 0; i < length; i++)
 		{
-			int ord = int.Parse((string)node[i][order]);
+			int ord = int.Parse(node[i][order]);
 
-			if (ord > 0 && !bundleId.Contains((string)node[i]["buildId"]) && !shortedOrderList.Contains(node[i]))
+			if (ord > 0 && !bundleId.Contains(node[i]["buildId"]) && !shortedOrderList.Contains(node[i]))
 			{
 				shortedOrderList.Add(node[i]);
 			}
@@ -287,7 +287,7 @@ public class CrossPromotion : MonoBehaviour
 		{		
 			for (int j = i + 1; j > 0; j--)
 			{
-				if (int.Parse((string)shortedOrderList[j - 1][order]) > int.Parse((string)shortedOrderList[j][order]))
+				if (int.Parse(shortedOrderList[j - 1][order]) > int.Parse(shortedOrderList[j][order]))
 				{
 					JSONNode temp = shortedOrderList[j - 1];
 					shortedOrderList[j - 1] = shortedOrderList[j];
@@ -545,6 +545,6 @@ public class CrossPromotion : MonoBehaviour
 
 	private string GetUrl(JSONNode node)
 	{
-		return (string)node["androidUrl"];
+		return node["androidUrl"];
 	}
 }

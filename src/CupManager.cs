@@ -117,7 +117,7 @@ public class CupManager : MonoBehaviour
         isBusy = true;
 
         // Randomly choose points A and B from cups
-        a = Random.Range(0, Difficulty.NUMBER_OF_CUPS - 0);
+        a = Random.Range(0, Difficulty.NUMBER_OF_CUPS);
         // Random.Range with ints excludes the upper bound, so indices run from 0 to count - 1.
         b = Random.Range(0, Difficulty.NUMBER_OF_CUPS);
 

@@ -80,7 +80,7 @@ public class Notification : TimeScaleIndependentUpdate
     {
         StartCoroutine(_ShowingProgressBar((isShown) =>
         {
-            isShowing(isShown ? true : false);
+            isShowing(isShown);
         }));
     }
 
@@ -100,7 +100,7 @@ public class Notification : TimeScaleIndependentUpdate
         isOpened = true;
 
         canvas.SetActive(true);
-        NotificationPanel.DOFade(1 * 1f, 0.2f);
+        NotificationPanel.DOFade(1f, 0.2f);
 
         UIPopUpTitle.text = title;
         UIPopUpDescription.text = description;
@@ -278,7 +278,7 @@ public class Notification : TimeScaleIndependentUpdate
     {
         StartCoroutine(_ClosingPopUp((isClosed) =>
         {
-            done(isClosed ? true : false);
+            done(isClosed);
         }));
     }
 

@@ -139,7 +139,7 @@ public class SocialService : MonoBehaviour
 	{
         // The flag is inverted: 0 means signed in and 1 means signed out. A missing key reads as
         // 0, so a fresh install tries to sign in at start.
-        return PlayerPrefs.GetInt(CONSTANT.IS_LOGGED_IN) == 0 ? true : false;
+        return PlayerPrefs.GetInt(CONSTANT.IS_LOGGED_IN) == 0;
 	}
 	
 	static void SetLoginStatus(bool loggedIn)
@@ -149,7 +149,7 @@ public class SocialService : MonoBehaviour
 	
 	static bool IsAchievementAlreadyUnlocked(string id)
 	{
-		return PlayerPrefs.GetInt(id) == 1 ? true : false;
+		return PlayerPrefs.GetInt(id) == 1;
 	}
 	
 	public void Share(string title, string message)

@@ -44,7 +44,7 @@ public class UIButtonSetToggler : MonoBehaviour
     {
         isToggling = true;
 
-        if(set1.activeSelf == true)
+        if(set1.activeSelf)
         {           
             // The incoming set starts below the view, so it slides up rather than appearing at its
             // last position.
