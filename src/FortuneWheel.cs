@@ -83,11 +83,11 @@ public class FortuneWheel : MonoBehaviour {
         // The message slides 25 units right, back to 0, holds for 1.5 seconds, then returns to the
         // position saved in Start.
         StartCoroutine(Actions._Move(insufficientMessage, new Vector2(25f, insufficientMessage.transform.localPosition.y), 0.2f));
-        yield return new WaitForSeconds(0.2f);
+        yield return PV.W_P2;
         StartCoroutine(Actions._Move(insufficientMessage, new Vector2(0, insufficientMessage.transform.localPosition.y), 0.2f));
         yield return new WaitForSeconds(1.5f);
         StartCoroutine(Actions._Move(insufficientMessage, messagePos, 0.2f));
-        yield return new WaitForSeconds(0.2f);
+        yield return PV.W_P2;
         StartCoroutine(Actions._Move(insufficientMessage, messagePos, 0.2f));
     }
 
@@ -107,17 +107,17 @@ public class FortuneWheel : MonoBehaviour {
         SoundManager.Instance.PlaySound(SoundManager.Instance.wheelStopRotation);
         var sprite = part.sprite.sprite;
         StartCoroutine(Actions._ChangeColor(part.sprite.gameObject, selectedColor, 0.2f));
-        yield return new WaitForSeconds(0.2f);
+        yield return PV.W_P2;
         StartCoroutine(Actions._ChangeColor(part.sprite.gameObject, part.color, 0.2f));
-        yield return new WaitForSeconds(0.2f);
+        yield return PV.W_P2;
         StartCoroutine(Actions._ChangeColor(part.sprite.gameObject, selectedColor, 0.2f));
-        yield return new WaitForSeconds(0.2f);
+        yield return PV.W_P2;
         StartCoroutine(Actions._ChangeColor(part.sprite.gameObject, part.color, 0.2f));
-        yield return new WaitForSeconds(0.2f);
+        yield return PV.W_P2;
         StartCoroutine(Actions._ChangeColor(part.sprite.gameObject, selectedColor, 0.2f));
-        yield return new WaitForSeconds(0.2f);
+        yield return PV.W_P2;
         StartCoroutine(Actions._ChangeColor(part.sprite.gameObject, part.color, 0.2f));
-        yield return new WaitForSeconds(0.2f);
+        yield return PV.W_P2;
         // The prize value is truncated to an int before it is given and shown.
         OpenResultPanel((int)part.value);
     }
@@ -128,7 +128,7 @@ public class FortuneWheel : MonoBehaviour {
         ps.Stop();
         ps.Play();
         SoundManager.Instance.PlaySound(SoundManager.Instance.wheelRotationFinish);
-        TransformService.Zoom(UIResult.transform, new Vector3(1, 1, 1), 0.2f);
+        TransformService.Zoom(UIResult.transform, PV.V_1_1_1, 0.2f);
         UIResultValue.text = value.ToString();
         AnalyticsService.ReportFortuneWheelWon(value);
     }
@@ -143,7 +143,7 @@ public class FortuneWheel : MonoBehaviour {
         TransformService.Fade(ps, 0f, 0.1f, (isDone) => {
             ps.Stop();
         });
-        TransformService.Zoom(UIResult.transform, new Vector3(0, 0, 0), 0.1f, (isDone) => {
+        TransformService.Zoom(UIResult.transform, PV.V_0_0_0, 0.1f, (isDone) => {
             isClosed(true);
         });
         // The flag is cleared at once, before the 0.1 second zoom-out ends; the spin button is

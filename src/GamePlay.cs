@@ -64,7 +64,7 @@ public class GamePlay : MonoBehaviour
 
         Ball.Instance.SetCup(CupManager.Instance.cups[Random.Range(0, Difficulty.NUMBER_OF_CUPS)]);
         Ball.Instance.ShowBall();
-        yield return new WaitForSeconds(1f);
+        yield return PV.W_1;
 
         CupManager.Instance.Move();
         isWaitingForPick = true;
