@@ -34,7 +34,7 @@ public class CupManager : MonoBehaviour
     /// These flags make AddCups activate each extra cup and move the camera at most once; nothing
     /// here clears them.
     /// </summary>
-    private bool added4thBall = false, added5thBall = false;
+    private bool added4thCup = false, added5thCup = false;
 
     private void Awake()
     {
@@ -89,18 +89,18 @@ public class CupManager : MonoBehaviour
     public void AddCups(int numberOfCups)
     {
         // Add 4th cup if needed
-        if (numberOfCups >= 4 && !added4thBall)
+        if (numberOfCups >= 4 && !added4thCup)
         {
-            added4thBall = true;
+            added4thCup = true;
             CameraMove.Instance.MoveCamera(AddMinusBallDifficulty.ADD_3RD); // Adjust camera to accommodate 4th cup
             cups[3].gameObject.SetActive(true); // Activate 4th cup
             cups[3].transform.DOLocalMoveX(-1f, 0.1f, true); // Animate 4th cup movement
         }
 
         // Add 5th cup if needed
-        if (numberOfCups >= 5 && !added5thBall)
+        if (numberOfCups >= 5 && !added5thCup)
         {
-            added5thBall = true;
+            added5thCup = true;
             CameraMove.Instance.MoveCamera(AddMinusBallDifficulty.ADD_4TH); // Adjust camera to accommodate 5th cup
             cups[4].gameObject.SetActive(true); // Activate 5th cup
             cups[4].transform.DOLocalMoveX(1f, 0.1f, true); // Animate 5th cup movement

@@ -33,14 +33,14 @@ public static class Extensions
         }, callback));
     }
 
-    public static void FadeAlpha(this Image spriteRenderer, MonoBehaviour mono, float duration,
+    public static void FadeAlpha(this Image image, MonoBehaviour mono, float duration,
         float start, float end, System.Action callback)
     {
         mono.StartCoroutine(Enumerator(duration, (value) =>
         {
             
-            spriteRenderer.color = new Color(spriteRenderer.color.r, spriteRenderer.color.g,
-                spriteRenderer.color.b, Mathf.Lerp(start, end, value));
+            image.color = new Color(image.color.r, image.color.g,
+                image.color.b, Mathf.Lerp(start, end, value));
         }, callback));
     }
 
