@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Gameplay jobs through the host (start, rounds, tutorial, pause, revival, auto-play, Escape, loading) and their rules.</summary>
+/// <summary>Gameplay through the host (start, rounds, tutorial, pause, revival, auto-play, Escape, loading) and their rules.</summary>
 public class GameplayTests
 {
     [Fact]
